@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 public class Grid : MonoBehaviour
 {
@@ -24,7 +25,7 @@ public class Grid : MonoBehaviour
         }
     }
     public void Clear(){
-        foreach(Transform child in transform){
+        foreach(Transform child in transform.Cast<Transform>().ToList()){
             // DestroyImmediate also works outside play mode.
             DestroyImmediate(child.gameObject);
         }

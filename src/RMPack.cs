@@ -25,6 +25,19 @@ public class RMPack : MonoBehaviour
     public bool is_ready = true;
     public RectTransform panel;
 
+    // Filled at once when the catalog is already in, else when it arrives.
+    void Start()
+    {
+        VirtualCurrencyStore.CatalogSet += Setup;
+        if (VirtualCurrencyStore.vcs.catalogSorted)
+            Setup();
+    }
+
+    void OnDestroy()
+    {
+        VirtualCurrencyStore.CatalogSet -= Setup;
+    }
+
     public void Setup()
     {
         // Any error, such as a missing item or product, is only printed and leaves the texts as

@@ -56,6 +56,7 @@ public class ShopController : MonoBehaviour
 	private void Start()
 	{
 		sc = this;
+		HackStart();
 	}
 	
 	

@@ -1,0 +1,62 @@
+// Stand-in for DOTween: the manager that steps live tweens once a frame.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public static class DOTween
+    {
+        static readonly List<Tween> tweens = new List<Tween>();
+
+        static DOTween()
+        {
+            Host.Ticking += (scaledDt, unscaledDt) => Update(scaledDt);
+            Host.Resetting += () => tweens.Clear();
+        }
+
+        public static int KillAll(bool complete = false)
+        {
+            return Kill(t => true, complete);
+        }
+
+        // A zero-length tween is applied (and completed) at once.
+        internal static T Play<T>(T tween) where T : Tween
+        {
+            if (tween.duration <= 0f)
+            {
+                tween.Complete();
+                return tween;
+            }
+            tween.active = true;
+            tweens.Add(tween);
+            return tween;
+        }
+
+        // Stops the chosen tweens, completing those with an end when asked.
+        internal static int Kill(Predicate<Tween> which, bool complete)
+        {
+            List<Tween> killed = tweens.FindAll(which);
+            tweens.RemoveAll(killed.Contains);
+            foreach (Tween t in killed)
+            {
+                if (complete && t.loops != -1 && t.active) t.Complete();
+                t.active = false;
+            }
+            return killed.Count;
+        }
+
+        static void Update(float dt)
+        {
+            foreach (Tween t in tweens.ToArray())
+            {
+                if (!t.active) continue;
+                if (t.target == null || t.Step(dt))
+                {
+                    t.active = false;
+                    tweens.Remove(t);
+                }
+            }
+        }
+    }
+}
