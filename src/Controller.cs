@@ -57,8 +57,8 @@ public class Controller : MonoBehaviour
 
     public void LoadLevel(string scene_name)
     {
-        previous_level = current_level;
-        current_level = Storage.st.pd.FindLvl(scene_name);
+        // LevelSelect opens the sector of the level last played, so both name the level loaded.
+        previous_level = current_level = Storage.st.pd.FindLvl(scene_name);
         LoadScene(scene_name, SceneManager.GetActiveScene().name);
     }
 }
