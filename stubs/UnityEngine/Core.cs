@@ -117,7 +117,6 @@ namespace UnityEngine
         public bool activeSelf => m_Active;
         public bool activeInHierarchy => m_Active && (m_Transform.m_Parent is null || m_Transform.m_Parent.gameObject.activeInHierarchy);
         public Scene scene => new Scene(m_Transform.root.gameObject.m_DontDestroy ? "DontDestroyOnLoad" : m_Scene);
-        public bool CompareTag(string tag) => this.tag == tag;
 
         internal bool InWorld => !m_Transform.root.gameObject.m_Asset;
 
@@ -227,7 +226,6 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject.transform;
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-        public bool CompareTag(string tag) => m_GameObject.tag == tag;
 
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
@@ -253,7 +251,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -286,14 +283,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => routine?.Stop();
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, routine);
-        public void StopAllCoroutines() => Host.StopCoroutines(this, null);
 
         public void Invoke(string methodName, float time) => Host.AddTimer(this, methodName, time);
-        public void CancelInvoke() => Host.s_Timers.RemoveAll(t => ReferenceEquals(t.target, this) && t.method != null);
-        public void CancelInvoke(string methodName) => Host.s_Timers.RemoveAll(t => ReferenceEquals(t.target, this) && t.method == methodName);
-        public bool IsInvoking() => Host.s_Timers.Exists(t => ReferenceEquals(t.target, this) && t.method != null);
-        public bool IsInvoking(string methodName) => Host.s_Timers.Exists(t => ReferenceEquals(t.target, this) && t.method == methodName);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -376,7 +367,6 @@ namespace UnityEngine
         }
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         public Transform Find(string n)
         {

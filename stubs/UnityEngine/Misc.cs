@@ -51,7 +51,6 @@ namespace UnityEngine
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string menuName { get; set; }
-        public string fileName { get; set; }
         public int order { get; set; }
     }
 
@@ -100,10 +99,8 @@ namespace UnityEngine
     {
         public static float time => (float)Host.s_Time;
         public static float deltaTime => Host.s_DeltaTime;
-        public static float unscaledTime => (float)Host.s_Unscaled;
         public static float unscaledDeltaTime => Host.s_UnscaledDeltaTime;
         public static float realtimeSinceStartup => (float)Host.s_Unscaled;
-        public static int frameCount => Host.s_FrameCount;
         public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get; set; } = 0.02f;
     }
@@ -154,7 +151,6 @@ namespace UnityEngine
     {
         public WWW(string url) { this.url = url; }
         public string url { get; }
-        public bool isDone => true;
         public string error => "Cannot connect: no network";
         public string text => "";
         public byte[] bytes => new byte[0];

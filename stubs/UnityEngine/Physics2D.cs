@@ -12,10 +12,7 @@ namespace UnityEngine
     public sealed class Rigidbody2D : Component
     {
         [field: SerializeField] public Vector2 velocity { get; set; }
-        [field: SerializeField] public float angularVelocity { get; set; }
         [field: SerializeField] public float mass { get; set; } = 1;
-        [field: SerializeField] public float gravityScale { get; set; } = 1;
-        [field: SerializeField] public bool isKinematic { get; set; }
         [field: SerializeField] public PhysicsMaterial2D sharedMaterial { get; set; }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
@@ -35,7 +32,6 @@ namespace UnityEngine
 
     public sealed class CircleCollider2D : Collider2D
     {
-        [field: SerializeField] public float radius { get; set; } = 0.5f;
     }
 
     public sealed class PhysicsMaterial2D : Object

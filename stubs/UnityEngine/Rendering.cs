@@ -14,13 +14,11 @@ namespace UnityEngine
         [field: SerializeField] public Sprite sprite { get; set; }
         [field: SerializeField] public Vector2 size { get; set; } = Vector2.one;
         [field: SerializeField] public Color color { get; set; } = Color.white;
-        [field: SerializeField] public bool flipX { get; set; }
     }
 
     public sealed class TrailRenderer : Renderer
     {
         [field: SerializeField] public float time { get; set; } = 5;
-        [field: SerializeField] public bool emitting { get; set; } = true;
     }
 
     public sealed class ParticleSystem : Component
@@ -28,13 +26,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-    }
-
-    public sealed class Camera : Behaviour
-    {
-        [field: SerializeField] public float orthographicSize { get; set; } = 5;
-
-        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
     }
 
     public sealed class Sprite : Object
