@@ -5,8 +5,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-public class EndlessTests
+public class EndlessTests : System.IDisposable
 {
+    public void Dispose() => Host.scenes.Clear();
+
     static readonly string[] Ids = { "pu001", "pu002", "pu003" };
     static TitlePlayer Me => PlayFabTitle.FindPlayer(SystemInfo.deviceUniqueIdentifier);
 

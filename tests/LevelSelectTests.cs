@@ -8,8 +8,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class LevelSelectTests
+public class LevelSelectTests : System.IDisposable
 {
+    public void Dispose() => Host.scenes.Clear();
+
     // The LevelSelect scene: tile prefab, four sector buttons, the canvas and its level overlay.
     static void Build()
     {

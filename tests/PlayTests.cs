@@ -4,8 +4,10 @@ using Xunit;
 using Object = UnityEngine.Object;
 using WT = Wall.WallType;
 
-public class PlayTests
+public class PlayTests : System.IDisposable
 {
+    public void Dispose() => Host.scenes.Clear();
+
     // The level's scene: ship, run timer, camera, input, one wall of each type, a portal pair and the goal.
     internal static void Play(string scene)
     {
