@@ -15,11 +15,6 @@ namespace DG.Tweening
             Host.Resetting += () => tweens.Clear();
         }
 
-        public static int KillAll(bool complete = false)
-        {
-            return Kill(t => true, complete);
-        }
-
         // A zero-length tween is applied (and completed) at once.
         internal static T Play<T>(T tween) where T : Tween
         {

@@ -136,9 +136,6 @@ namespace UnityEngine
                 if (componentType == typeof(RectTransform) && !(m_Transform is RectTransform)) ReplaceTransform(new RectTransform());
                 return m_Transform;
             }
-            foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (t != null && GetComponent(t) is null) AddComponent(t);
             var c = (Component)Host.Create(componentType);
             c.m_GameObject = this;
             m_Components.Add(c);
