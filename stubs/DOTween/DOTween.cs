@@ -1,6 +1,8 @@
 // Stand-in for DOTween: the manager that steps live tweens once a frame.
 using System;
 using System.Collections.Generic;
+using DG.Tweening.Core;
+using DG.Tweening.Plugins.Options;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -26,6 +28,16 @@ namespace DG.Tweening
             tween.active = true;
             tweens.Add(tween);
             return tween;
+        }
+
+        // Tweens one number of the target (an axis, an alpha, a trail time) from its value when the tween starts to endValue.
+        internal static TweenerCore<T1, T2, TPlugOptions> To<T1, T2, TPlugOptions>(Component target, Func<float> get, Action<float> set, float endValue, float duration) where TPlugOptions : struct, IPlugOptions
+        {
+            return Play(new TweenerCore<T1, T2, TPlugOptions>(target, duration, () =>
+            {
+                float s = get();
+                return p => set(s + (endValue - s) * p);
+            }));
         }
 
         // Stops the chosen tweens, completing those with an end when asked.

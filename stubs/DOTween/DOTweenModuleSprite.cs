@@ -10,16 +10,7 @@ namespace DG.Tweening
         // Alpha only.
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return DOTween.Play(new TweenerCore<Color, Color, ColorOptions>(target, duration, () =>
-            {
-                float s = target.color.a;
-                return p =>
-                {
-                    Color c = target.color;
-                    c.a = s + (endValue - s) * p;
-                    target.color = c;
-                };
-            }));
+            return DOTween.To<Color, Color, ColorOptions>(target, () => target.color.a, a => { Color c = target.color; c.a = a; target.color = c; }, endValue, duration);
         }
     }
 }

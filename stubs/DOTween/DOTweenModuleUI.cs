@@ -20,44 +20,17 @@ namespace DG.Tweening
         // Alpha only.
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this Graphic target, float endValue, float duration)
         {
-            return DOTween.Play(new TweenerCore<Color, Color, ColorOptions>(target, duration, () =>
-            {
-                float s = target.color.a;
-                return p =>
-                {
-                    Color c = target.color;
-                    c.a = s + (endValue - s) * p;
-                    target.color = c;
-                };
-            }));
+            return DOTween.To<Color, Color, ColorOptions>(target, () => target.color.a, a => { Color c = target.color; c.a = a; target.color = c; }, endValue, duration);
         }
 
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.Play(new TweenerCore<Vector2, Vector2, VectorOptions>(target, duration, () =>
-            {
-                float s = target.anchoredPosition.x;
-                return p =>
-                {
-                    Vector2 v = target.anchoredPosition;
-                    v.x = s + (endValue - s) * p;
-                    target.anchoredPosition = v;
-                };
-            }));
+            return DOTween.To<Vector2, Vector2, VectorOptions>(target, () => target.anchoredPosition.x, x => { Vector2 v = target.anchoredPosition; v.x = x; target.anchoredPosition = v; }, endValue, duration);
         }
 
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.Play(new TweenerCore<Vector2, Vector2, VectorOptions>(target, duration, () =>
-            {
-                float s = target.anchoredPosition.y;
-                return p =>
-                {
-                    Vector2 v = target.anchoredPosition;
-                    v.y = s + (endValue - s) * p;
-                    target.anchoredPosition = v;
-                };
-            }));
+            return DOTween.To<Vector2, Vector2, VectorOptions>(target, () => target.anchoredPosition.y, y => { Vector2 v = target.anchoredPosition; v.y = y; target.anchoredPosition = v; }, endValue, duration);
         }
 
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)

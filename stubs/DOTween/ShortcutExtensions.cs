@@ -10,16 +10,7 @@ namespace DG.Tweening
     {
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.Play(new TweenerCore<Vector3, Vector3, VectorOptions>(target, duration, () =>
-            {
-                float s = target.position.x;
-                return p =>
-                {
-                    Vector3 v = target.position;
-                    v.x = s + (endValue - s) * p;
-                    target.position = v;
-                };
-            }));
+            return DOTween.To<Vector3, Vector3, VectorOptions>(target, () => target.position.x, x => { Vector3 v = target.position; v.x = x; target.position = v; }, endValue, duration);
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration)
@@ -38,16 +29,7 @@ namespace DG.Tweening
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScaleY(this Transform target, float endValue, float duration)
         {
-            return DOTween.Play(new TweenerCore<Vector3, Vector3, VectorOptions>(target, duration, () =>
-            {
-                float s = target.localScale.y;
-                return p =>
-                {
-                    Vector3 v = target.localScale;
-                    v.y = s + (endValue - s) * p;
-                    target.localScale = v;
-                };
-            }));
+            return DOTween.To<Vector3, Vector3, VectorOptions>(target, () => target.localScale.y, y => { Vector3 v = target.localScale; v.y = y; target.localScale = v; }, endValue, duration);
         }
 
         // Fast turns each axis the short way, FastBeyond360 goes through the given angles, *AxisAdd rotate by endValue (each loop adds it again).
@@ -79,11 +61,7 @@ namespace DG.Tweening
 
         public static TweenerCore<float, float, FloatOptions> DOTime(this TrailRenderer target, float endValue, float duration)
         {
-            return DOTween.Play(new TweenerCore<float, float, FloatOptions>(target, duration, () =>
-            {
-                float s = target.time;
-                return p => target.time = s + (endValue - s) * p;
-            }));
+            return DOTween.To<float, float, FloatOptions>(target, () => target.time, t => target.time = t, endValue, duration);
         }
 
         // Stops the tweens made on `target`, completing them (end value and OnComplete) when asked; returns how many.
