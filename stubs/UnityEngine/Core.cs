@@ -273,7 +273,7 @@ namespace UnityEngine
                 m_Live = false;
                 Host.Send(this, "OnDisable");
             }
-            if (!Running) Host.StopCoroutines(this, null);
+            if (!Running) Host.StopCoroutines(this);
         }
 
         internal bool Running => gameObject.activeInHierarchy && gameObject.InWorld;

@@ -284,17 +284,17 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_Owner = owner, m_Root = routine };
+            var c = new Coroutine { m_Owner = owner };
             c.m_Stack.Push(routine);
             s_Coroutines.Add(c);
             c.Step();
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (var c in s_Coroutines)
-                if (ReferenceEquals(c.m_Owner, owner) && (routine == null || ReferenceEquals(c.m_Root, routine))) c.m_Done = true;
+                if (ReferenceEquals(c.m_Owner, owner)) c.m_Done = true;
         }
 
         internal static void AddTimer(Object target, string method, float delay) =>
@@ -320,7 +320,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal Func<bool> m_Ready;
         internal bool m_Done;
@@ -408,19 +407,5 @@ namespace UnityEngine
                 return wait;
             }
         }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
     }
 }
