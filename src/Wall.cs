@@ -105,7 +105,7 @@ public class Wall : Element
 
     public void Rotate(){
         transform.Rotate(new Vector3(0, 0, 1), 45);
-        float lz = (float) Mathf.FloorToInt(transform.localRotation.eulerAngles.z);
+        float lz = Mathf.Round(transform.localRotation.eulerAngles.z) % 360 - 1;
 
         if(GetComponent<Wall>().wall_type == 0 || GetComponent<Wall>().wall_type == WallType.VERTICAL){
             if(Mathf.Approximately(lz, -1) || Mathf.Approximately(lz, 179)){

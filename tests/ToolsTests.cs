@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -36,12 +37,14 @@ public class ToolsTests
         wall.Load();
         Assert.Equal(new Vector2(3.1f, 0.5f), wall.sr.size);
 
-        wall.Rotate();
-        Assert.Equal(45f, wall.transform.localEulerAngles.z, 3);
-        Assert.Equal(Wall.WallType.VERTICAL, wall.wall_type);
-        wall.transform.localEulerAngles = new Vector3(0, 0, 134.5f);
-        wall.Rotate();
-        Assert.Equal(Wall.WallType.HORIZONTAL, wall.wall_type);
+        var types = new List<Wall.WallType>();
+        for (int i = 0; i < 4; i++)
+        {
+            wall.Rotate();
+            types.Add(wall.wall_type);
+        }
+        Assert.Equal(180f, wall.transform.localEulerAngles.z, 3);
+        Assert.Equal(new[] { Wall.WallType.VERTICAL, Wall.WallType.VERTICAL, Wall.WallType.VERTICAL, Wall.WallType.HORIZONTAL }, types);
 
         wall.wall_type = Wall.WallType.BOUNCE;
         wall.SetType();
