@@ -9,11 +9,13 @@ public class DataSecurity
 {
     public string GenerateUserSalt()
     {
-        return Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
+        byte[] bytes = new byte[16];
+        RandomNumberGenerator.Create().GetBytes(bytes);
+        return BitConverter.ToString(bytes).Replace("-", "");
     }
 
     public string GenerateSDHash(string json, string salt)
     {
-        return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(salt + json)));
+        return BitConverter.ToString(SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(salt + json))).Replace("-", "");
     }
 }
