@@ -33,9 +33,17 @@ namespace Example
             PlayFabTitle.TitleData["PlayerRewards"] = "{\"rewards\":[{\"id\":\"rw001\",\"name\":\"FBConnect\"}]}";
             PlayFabTitle.News.Add(new TitleNewsItem { NewsId = "n1", Timestamp = new DateTime(2026, 12, 1), Title = "Welcome", Body = "Portals are open!" });
 
-            // The title's cloud functions: the squad unlock grants the item, the reward 100 CR.
+            // The title's cloud functions: the squad unlock grants the item, the reward 100 CR once per player
+            // (kept in the player's data; a second request is an error).
             PlayFabTitle.CloudScripts["unlockSquadItem"] = (player, args) => PlayFabTitle.Grant(player, PlayFabTitle.Catalog.Find(i => i.ItemId == (string)args["ItemId"]));
-            PlayFabTitle.CloudScripts["grantPlayerReward"] = (player, args) => player.VirtualCurrency["CR"] = player.Balance("CR") + 100;
+            PlayFabTitle.CloudScripts["grantPlayerReward"] = (player, args) =>
+            {
+                string key = "reward_" + (string)args["RewardId"];
+                if (player.Data.ContainsKey(key))
+                    throw new InvalidOperationException("Reward already granted");
+                player.Data[key] = "granted";
+                return player.VirtualCurrency["CR"] = player.Balance("CR") + 100;
+            };
 
             TitlePlayer me = PlayFabTitle.AddPlayer(SystemInfo.deviceUniqueIdentifier);
             me.DisplayName = "Pilot";

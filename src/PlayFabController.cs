@@ -220,14 +220,16 @@ public class PlayFabController : MonoBehaviour
             PlayFabClientAPI.GetUserInventory(new GetUserInventoryRequest(), inventory =>
             {
                 Storage.st.pd.ResolveCurrencyAfterPurchase(Balance(inventory, VCURRENCY.CR), Balance(inventory, VCURRENCY.GE));
+                PlayFabVCPurchase?.Invoke("Successful Purchase!");
+                PlayFabCurrencyUpdate?.Invoke();
             }, error =>
             {
                 LogError(error);
                 Storage.st.pd.PayForItemLocal(currency, price);
                 Storage.st.Save();
+                PlayFabVCPurchase?.Invoke("Successful Purchase!");
+                PlayFabCurrencyUpdate?.Invoke();
             });
-            PlayFabVCPurchase?.Invoke("Successful Purchase!");
-            PlayFabCurrencyUpdate?.Invoke();
         }, error =>
         {
             print("Purchase failed: " + error.GenerateErrorReport());
@@ -309,7 +311,7 @@ public class PlayFabController : MonoBehaviour
     }
 
     /// <summary>
-    /// Links the signed-in Facebook account: success raises linkedFacebook and fetches the account info again;
+    /// Links the signed-in Facebook account: success raises linkedFacebook and fetches the friends list and account info again;
     /// no token or a refusal raises failedFacebookLink.
     /// </summary>
     public void LinkFacebook(string access_token)
@@ -324,6 +326,7 @@ public class PlayFabController : MonoBehaviour
         {
             print("Facebook linked");
             linkedFacebook?.Invoke();
+            GetFriends();
             GetAccountInfo();
         }, error =>
         {

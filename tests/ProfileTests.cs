@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Facebook.Unity;
 using GameAnalyticsSDK;
 using PlayFab;
@@ -60,13 +61,32 @@ public class ProfileTests : IDisposable
         Assert.Equal("Try Again", ButtonText);
 
         PlayFabTitle.FacebookUsers["token-7"] = "fb-7";
+        PlayFabTitle.FindPlayer(SystemInfo.deviceUniqueIdentifier).Friends.Add(new FriendInfo());
         ProfilePanel.pp.ConnectFacebookAccount();
         Assert.Equal("Connected", ButtonText);
+        Assert.Equal("1", UnityEngine.Object.FindObjectOfType<SquadPanel>().squad_count.text);
         Assert.False(ProfilePanel.pp.facebook_connect_button.GetComponent<SVGImage>().raycastTarget);
         Assert.False(ProfilePanel.pp.facebook_reward.activeSelf);
         Assert.Equal("fb-7", PlayFabTitle.FindPlayer(SystemInfo.deviceUniqueIdentifier).FacebookId);
         Assert.True(Controller.c.triggerReview);
         MainMenu.mm.LoginWithFacebook();
         Assert.Equal("Ann", MainMenu.mm.facebook_name.text);
+    }
+
+    [Fact]
+    public void TheConnectRewardIsPaidOnceAcrossARestart()
+    {
+        string dir = Directory.CreateTempSubdirectory().FullName;
+        Scene.Start(() => Application.persistentDataPath = dir);
+        Host.Frame();
+        TitlePlayer me = PlayFabTitle.FindPlayer(SystemInfo.deviceUniqueIdentifier);
+        ProfilePanel.pp.ConnectFacebookAccount();
+
+        Scene.Start(() => { Application.persistentDataPath = dir; PlayFabTitle.Players[me.CustomId] = me; });
+        Host.Frame();
+        ProfilePanel.pp.ConnectFacebookAccount();
+        Assert.Equal((400, 400), (me.Balance("CR"), Storage.st.pd.GetTotalCurrency()));
+        Assert.Contains(Host.log, l => l.Contains("rw001 not granted"));
+        Directory.Delete(dir, true);
     }
 }
