@@ -57,10 +57,12 @@ public class LevelOverlay : UnityEngine.MonoBehaviour {
         title.DOAnchorPosY(240f,0.2f);
         exit.DOAnchorPosY(-240, 0.2f);
         play.DOAnchorPosY(-240, 0.2f);
+        leaderboards.DOAnchorPosY(-320, 0.2f);
 
-        // Only classic difficulties fetch a rank; NONE, PORTALS and MAGNETS hide the rank and
-        // percentage fields and their labels.
+        // Only classic difficulties fetch a rank and show the rank and percentage fields and their
+        // labels; NONE, PORTALS and MAGNETS hide them.
         if (current_level.difficulty != Difficulty.NONE && current_level.difficulty != Difficulty.PORTALS && current_level.difficulty != Difficulty.MAGNETS) {
+            rank.enabled = percentage.enabled = rank_label.enabled = percentage_label.enabled = true;
             StoreController.sc.GetRank(current_level, rank, percentage);
         }
         else {

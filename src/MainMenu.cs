@@ -128,15 +128,11 @@ public class MainMenu : UnityEngine.MonoBehaviour {
 
     public void LoadChallenge()
     {
-        // Versions are compared by removing the dots and reading an integer, e.g. "1.2.3" gives
-        // 123. A string that does not parse as an integer makes Convert.ToInt32 throw.
-        string myVersion = Application.version.Replace(".", string.Empty);
+        // Versions are compared part by part, so "1.0.10" is older than "1.1.0". A string that
+        // is not a version of numbers and dots makes System.Version throw.
+        System.Version myVersionNumber = new System.Version(Application.version);
 
-        int myVersionNumber = System.Convert.ToInt32(myVersion);
-
-        string serverVersion = PlayFabController.playfab_control.playfab_version_number.Replace(".", string.Empty);
-
-        int serverVersionNumber = System.Convert.ToInt32(serverVersion);
+        System.Version serverVersionNumber = new System.Version(PlayFabController.playfab_control.playfab_version_number);
 
         // Challenge mode opens only when the app version is at least the server version; otherwise
         // the warning panel is shown.

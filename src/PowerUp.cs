@@ -110,7 +110,8 @@ public class PowerUp : MonoBehaviour
     {
         cc2d.enabled = false;
 
-        var childCollider = GetComponentInChildren<CircleCollider2D>();
+        // GetComponentInChildren would find cc2d again on the root, so take the other collider.
+        var childCollider = System.Array.Find(GetComponentsInChildren<CircleCollider2D>(), c => c != cc2d);
         // A child CircleCollider2D must exist, or this throws.
         childCollider.enabled = false;
 

@@ -33,6 +33,8 @@ public class PowerUpPanel : MonoBehaviour
 
     public bool hidden;
 
+    private bool closing;
+
     // Start is called before the first frame update
     void Start()
     {
@@ -124,8 +126,9 @@ public class PowerUpPanel : MonoBehaviour
 
     public void Close()
     {
-        if (is_open)
+        if (is_open && !closing)
         {
+            closing = true;
             backing.DOFade(0f, 0.2f);
             toggle_button.DORotate(Vector3.forward * -90, 0.2f, RotateMode.LocalAxisAdd);
             // The panel shrinks to 6 high, not 0, so a thin strip stays showing.
@@ -136,13 +139,14 @@ public class PowerUpPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// is_open stays true until the 0.5 s real-time wait ends, so Toggle during that time calls
-    /// Close again; the wait runs while timeScale is 0.
+    /// is_open stays true until the 0.5 s real-time wait ends, and closing keeps Toggle during that
+    /// time from calling Close again; the wait runs while timeScale is 0.
     /// </summary>
     public IEnumerator CloseCo()
     {
         yield return new WaitForSecondsRealtime(0.5f);
         is_open = false;
+        closing = false;
         this.backing.enabled = false;
         // Closing the panel also starts the endless run.
         EndlessController.ec.StartFromPanel();

@@ -223,6 +223,7 @@ public class ProfilePanel : MonoBehaviour
         // the downloaded image.
         Texture2D texture = new Texture2D(180, 180, TextureFormat.DXT1, false);
         url.LoadImageIntoTexture(texture);
+        url.Dispose();
         profile_pic.texture = texture;
     }
 

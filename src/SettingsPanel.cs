@@ -63,6 +63,7 @@ public class SettingsPanel : MonoBehaviour
         this.notifications.DOAnchorPosX(0f, 0.2f);
         this.language.DOAnchorPosX(0f, 0.2f);
         this.credits.DOAnchorPosX(0f, 0.2f);
+        this.restore.DOAnchorPosX(0f, 0.2f);
         // Exit and info slide vertically while the option rows slide horizontally; Close sends
         // each back along the same axis.
         this.exit.DOAnchorPosY(-275f, 0.2f);

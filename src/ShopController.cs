@@ -270,9 +270,8 @@ public class ShopController : MonoBehaviour
 		{
 			i.Hide();
 		}
-		// Unlike SetRockets this wait uses scaled time, so it stalls while timeScale is 0 and the
-		// buttons stay disabled.
-		yield return new WaitForSeconds(0.2f);
+		// Real time, as in SetRockets, so the wait also ends while timeScale is 0.
+		yield return new WaitForSecondsRealtime(0.2f);
 		foreach (ShopItem i in this.trails)
 		{
 			i.Show();

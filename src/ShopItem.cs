@@ -172,7 +172,7 @@ public class ShopItem : MonoBehaviour
         }
 
         //If item is player's active item, keep the overlay hidden and call SetSelected
-        if (this.item.pf_item_id == Storage.st.pd.equippedSkin.pf_item_id)
+        if (IsEquipped())
 		{
 			ShopController.sc.SetSelected(this);
 		}

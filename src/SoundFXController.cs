@@ -59,11 +59,9 @@ public class SoundFXController : MonoBehaviour {
     }
     public IEnumerator PlaySoundBeforeLevelLoadCO(AudioClip sfx, string scene_name, float wait_time) {
         PlaySound(sfx);
-        // Waits while anything on this source plays, including a looping clip or earlier
-        // one-shots, so a loop never finishes and the scene never loads; wait_time is not used.
-        while (source.isPlaying) {
-            yield return null;
-        }
+        // Waits wait_time seconds of real time, whatever else this source plays, so a looping clip
+        // cannot hold the load and the delay also runs while sound is off.
+        yield return new WaitForSecondsRealtime(wait_time);
         Controller.c.LoadLevel(scene_name);
     }
 }

@@ -123,6 +123,8 @@ public class Storage : MonoBehaviour
 
         sdPath = Path.Combine(Application.persistentDataPath, "sd.json");
         hsfPath = Path.Combine(Application.persistentDataPath, "hesh.json");
+        // Set once the save has been read and checked, so a later failure keeps it.
+        bool read = false;
         try
         {
             // No hash file means a pre 0.3.0 save: keep sd.json if present and give it a new salt
@@ -157,6 +159,7 @@ public class Storage : MonoBehaviour
                     pd.cosmeticItems = null;
 
                     rrh = r;
+                    read = true;
                     UpdateSettings();
                 }
                 else
@@ -203,6 +206,7 @@ public class Storage : MonoBehaviour
 
                     // Runs after both branches, so a fresh install here also has its settings
                     // pushed out; the fresh-install paths elsewhere skip this.
+                    read = true;
                     UpdateSettings();
                 }
                 else
@@ -216,9 +220,9 @@ public class Storage : MonoBehaviour
         {
             Debug.Log("<color=black>load exception...creating a fresh install</color>");
             Debug.Log(e.StackTrace);
-            // Any read, parse or write failure falls back to a fresh install, which discards the
-            // player's progress.
-            FreshInstall();
+            // A read, parse or write failure before the save was read and checked falls back to a
+            // fresh install, which discards it; one after that keeps the save.
+            if (!read) FreshInstall();
         }
         
         // Runs after every branch, so pd must be set by now; if the fallback save also failed, pd

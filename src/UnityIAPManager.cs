@@ -142,8 +142,8 @@ public class UnityIAPManager : MonoBehaviour, IStoreListener
         if(con_productIds.Contains(e.purchasedProduct.definition.id)){
             if(PurchaseSuccess != null){ PurchaseSuccess(); }
             CatalogItem rmItem = VirtualCurrencyStore.vcs.rmItems.Find(item => item.ItemId == e.purchasedProduct.definition.id);
-            print("Validating item of class: " + rmItem.ItemClass);
-            PlayFabController.playfab_control.ValidatePurchase(e, "Google", rmItem.ItemClass);
+            print("Validating item of class: " + rmItem?.ItemClass);
+            PlayFabController.playfab_control.ValidatePurchase(e, "Google", rmItem?.ItemClass);
         }
         if(e.purchasedProduct.definition.id == "dc001"){
             print("Process purchase dc001");

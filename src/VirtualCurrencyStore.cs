@@ -34,6 +34,10 @@ public class VirtualCurrencyStore : MonoBehaviour
         Storage.storageLoaded += SetLocalCatalog;
     }
 
+    private void OnDestroy(){
+        Storage.storageLoaded -= SetLocalCatalog;
+    }
+
     private void SortCatalog(){
         foreach(CatalogItem cItem in catalog)
         {

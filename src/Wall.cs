@@ -74,7 +74,7 @@ public class Wall : Element
         }
     }
 
-    private void OnDisable(){
+    private void OnDestroy(){
         Controls.enter_slomo -= Hide;
         Controls.exit_slomo -= Show;
     }

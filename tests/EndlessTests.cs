@@ -71,11 +71,13 @@ public class EndlessTests : System.IDisposable
         Assert.Single(EndlessController.ec.playerInactivePowerups);
 
         panel.Toggle();
+        panel.Toggle();
         Host.Run(0.4f);
         Assert.Equal(Player.State.WAITING, Player.p.current_state);
         Host.Run(0.2f);
         Assert.Equal(Player.State.MOVING, Player.p.current_state);
         Assert.Equal(new Vector2(0, 17), Player.p.rb2d.velocity);
+        Assert.Single(Host.log, l => l == "Endless run started");
         PowerUp loose = Object.FindObjectsOfType<PowerUp>().First(p => p.transform.parent == null);
         Assert.NotEqual(Vector2.zero, loose.GetComponent<Rigidbody2D>().velocity);
 
@@ -109,6 +111,8 @@ public class EndlessTests : System.IDisposable
     {
         Host.Reset();
         PowerUp inside = Scene.Make<PowerUp>(p => { p.gameObject.layer = 16; p.cc2d = p.gameObject.AddComponent<CircleCollider2D>(); });
+        var pickup = new GameObject("pickup", typeof(CircleCollider2D));
+        pickup.transform.SetParent(inside.transform);
         PowerUp other = Scene.Make<PowerUp>(p => p.cc2d = p.gameObject.AddComponent<CircleCollider2D>());
         PowerUpEffect fx = Scene.Make<PowerUpEffect>(e => { e.punch = Vector3.one; e.duration = 1; });
         PowerUpBarrier barrier = Scene.Make<PowerUpBarrier>();
@@ -119,6 +123,7 @@ public class EndlessTests : System.IDisposable
         Host.Run(0.6f);
 
         Assert.False(inside.cc2d.enabled);
+        Assert.False(pickup.GetComponent<CircleCollider2D>().enabled);
         Assert.False(inside.trailPS.isPlaying);
         Assert.Equal(Vector3.zero, inside.transform.localScale);
         Assert.True(other.cc2d.enabled);

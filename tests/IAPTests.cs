@@ -66,6 +66,10 @@ public class IAPTests
         iap.ProcessPurchase(new PurchaseEventArgs(Bought("gb001")));
         Assert.Equal(520, Storage.st.pd.GetTotalGemsCurrency());
         Assert.Equal(520, Me.Balance("GE"));
+
+        PlayFabTitle.Catalog.Add(new CatalogItem { ItemId = "gb002", ItemClass = "gemsBundle", VirtualCurrencyPrices = new(), Bundle = PlayFabTitle.Catalog.Find(i => i.ItemId == "gb001").Bundle });
+        iap.ProcessPurchase(new PurchaseEventArgs(Bought("gb002")));
+        Assert.Equal(1020, Storage.st.pd.GetTotalGemsCurrency());
     }
 
     [Fact]

@@ -96,6 +96,16 @@ public class LevelSelectTests : System.IDisposable
         LevelOverlay.lo.Close();
         Host.Run(0.3f);
         Assert.False(LevelOverlay.lo.gameObject.activeSelf);
+
+        LevelOverlay.lo.current_level = Storage.st.ArcadeLevels[0];
+        LevelOverlay.lo.Open();
+        Assert.False(LevelOverlay.lo.rank_label.enabled);
+        LevelOverlay.lo.Close();
+        Host.Run(0.3f);
+        ls.levelUIS.Find(t => t.gameObject.activeSelf).OpenOverlay();
+        Host.Run(0.3f);
+        Assert.True(LevelOverlay.lo.rank.enabled && LevelOverlay.lo.percentage.enabled && LevelOverlay.lo.rank_label.enabled && LevelOverlay.lo.percentage_label.enabled);
+        Assert.Equal(-320f, LevelOverlay.lo.leaderboards.anchoredPosition.y);
     }
 
     [Fact]

@@ -43,7 +43,11 @@ static class MenuScene
 public class MenuTests : IDisposable
 {
     public MenuTests() => Host.scenes["Menu"] = MenuScene.Build;
-    public void Dispose() => Host.scenes.Remove("Menu");
+    public void Dispose()
+    {
+        Host.scenes.Remove("Menu");
+        Application.version = "1.0.0";
+    }
 
     static string Active => SceneManager.GetActiveScene().name;
 
@@ -106,7 +110,7 @@ public class MenuTests : IDisposable
         MainMenu.mm.LoadChallenge();
         Assert.Equal(("ChallengeSelect", "Menu"), (Active, Controller.c.previous_scene));
 
-        Scene.Start(() => PlayFabTitle.TitleData["VersionNumber"] = "1.0.1");
+        Scene.Start(() => { Application.version = "1.0.10"; PlayFabTitle.TitleData["VersionNumber"] = "1.1.0"; });
         Host.Frame();
         MainMenu.mm.LoadChallenge();
         Assert.Equal("Menu", Active);
@@ -129,6 +133,9 @@ public class MenuTests : IDisposable
         Host.Run(0.3f);
         Assert.False(s.gameObject.activeSelf);
         Assert.Contains("\"sound_on\": false", MenuScene.Save());
+        s.Open();
+        Host.Run(0.3f);
+        Assert.Equal(0f, s.restore.anchoredPosition.x);
 
         s.ChangeLanguage("Spanish");
         Host.Frame();

@@ -80,6 +80,13 @@ public class ShopTests
         Item("sk024").OnSelected();
         Assert.Equal("Unlocked with a squad of 1", box.body.text);
 
+        Time.timeScale = 0;
+        shop.SetCategoryTrails();
+        Host.Run(0.3f);
+        Assert.False(Item("tp002").GetComponent<LayoutElement>().ignoreLayout);
+        Assert.True(shop.rockets_svg.GetComponent<EventTrigger>().enabled && shop.trails_svg.GetComponent<EventTrigger>().enabled);
+        Time.timeScale = 1;
+
         Controller.c.LoadScene("Menu", "Shop");
         Assert.Equal("sk001", Me.Data["equippedSkin"]);
         Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));

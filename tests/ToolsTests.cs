@@ -91,10 +91,12 @@ public class ToolsTests
     }
 
     [Fact]
-    public void LevelLoadsOnlyAfterTheSoundEnds()
+    public void LevelLoadsAfterTheWaitTimeEvenWithARepeatingSound()
     {
         Scene.Start();
-        SoundFXController.s.PlaySoundBeforeLevelLoad(AudioClip.Create("go", 44100, 1, 44100, false), "E1", 0f);
+        AudioClip clip = AudioClip.Create("go", 44100, 1, 44100, false);
+        SoundFXController.s.PlaySoundRepeat(clip);
+        SoundFXController.s.PlaySoundBeforeLevelLoad(clip, "E1", 1f);
         Host.Run(0.9f);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Host.Run(0.2f);
