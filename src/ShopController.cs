@@ -66,10 +66,10 @@ public class ShopController : MonoBehaviour
 	/// </summary>
 	public void HackStart()
 	{
-		StartCoroutine(WaitForEvtenoPanel());
+		StartCoroutine(WaitThenGenerateShop());
 	}
 	
-	IEnumerator WaitForEvtenoPanel()
+	IEnumerator WaitThenGenerateShop()
 	{
 		yield return new WaitForSecondsRealtime(0.3f);
 		GenerateShop();
