@@ -88,7 +88,7 @@ public class Wall : Element
     {
         sr = GetComponent<SpriteRenderer>();
 
-        float newVal = (float)Math.Ceiling(((float)length) * 4) / 4;
+        float newVal = (float)Math.Ceiling(length * 4) / 4;
 
         sr.size = new Vector2(newVal + 0.5f, 0.5f);
     }
@@ -107,7 +107,7 @@ public class Wall : Element
         transform.Rotate(new Vector3(0, 0, 1), 45);
         float lz = Mathf.Round(transform.localRotation.eulerAngles.z) % 360 - 1;
 
-        if(GetComponent<Wall>().wall_type == 0 || GetComponent<Wall>().wall_type == WallType.VERTICAL){
+        if(GetComponent<Wall>().wall_type == WallType.HORIZONTAL || GetComponent<Wall>().wall_type == WallType.VERTICAL){
             if(Mathf.Approximately(lz, -1) || Mathf.Approximately(lz, 179)){
                 GetComponent<Wall>().wall_type = WallType.HORIZONTAL;
             }
@@ -123,7 +123,7 @@ public class Wall : Element
             sr.sortingOrder = 0;
             GetComponent<Rigidbody2D>().sharedMaterial = reg_mat;
         }
-        if(wall_type == 0 || wall_type == WallType.VERTICAL) {
+        if(wall_type == WallType.HORIZONTAL || wall_type == WallType.VERTICAL) {
             sr.sprite = regular_sprite;
             sr.sortingOrder = 5;
             GetComponent<Rigidbody2D>().sharedMaterial = reg_mat;
@@ -173,7 +173,7 @@ public class Wall : Element
 
             if (!Player.p.waiting_to_fire)
             {
-                if (wall_type == 0) {
+                if (wall_type == WallType.HORIZONTAL) {
                     SoundFXController.s.PlaySound(attachSFX);
 
                     if (Player.p.transform.position.y > transform.position.y) {
@@ -251,7 +251,7 @@ public class Wall : Element
     private void OnCollisionStay2D(Collision2D other)
     {
         if (other.gameObject.GetComponent<Player>() && Player.p.current_state == Player.State.MOVING){
-            if (wall_type == 0) {
+            if (wall_type == WallType.HORIZONTAL) {
                 SoundFXController.s.PlaySound(attachSFX);
                 if (Player.p.transform.position.y > transform.position.y) {
                     Player.p.transform.position = new Vector2(Player.p.transform.position.x, transform.position.y + 0.5f);
