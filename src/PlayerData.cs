@@ -686,11 +686,10 @@ public class PlayerData
             {
                 if (oldUp.pf_item_id == item.pf_item_id)
                 {
-                    Upgrade tu = item;
-                    // This changes the shared instance in upgradeList as well, since tu is the
-                    // same object.
-                    tu.is_owned = oldUp.is_owned;
-                    newEquipped.Add(tu);
+                    // This changes the shared instance in upgradeList as well, since the equipped
+                    // list holds the same object.
+                    item.is_owned = oldUp.is_owned;
+                    newEquipped.Add(item);
                 }
             }
         }

@@ -19,17 +19,14 @@ public class PortalController : Element
     public void FindPartneredExit(Player p, Vector2 dir)
     {
         print("Sending to another dimension!");
-        Vector3 exit_pos = new Vector3(exit.transform.position.x, exit.transform.position.y, exit.transform.position.z);
-
         // The trail length is saved and cut to zero first, so no streak is drawn across the jump.
         trail_time = p.trailRen.time;
         p.trailRen.DOTime(0, 0);
 
-        p.transform.position = exit_pos;
+        p.transform.position = exit.transform.position;
 
-        float rot_z = 0f;
         // The angle in degrees from +x, e.g. (0, 1) gives 90 and the skin rotation becomes 0.
-        rot_z = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
+        float rot_z = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 
         Player.p.skin_r.transform.rotation = Quaternion.AngleAxis(rot_z - 90, Vector3.forward);
 

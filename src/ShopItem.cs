@@ -213,12 +213,10 @@ public class ShopItem : MonoBehaviour
                             // inserted between the two parts. If the text has no '#', index 1 does
                             // not exist.
                             string[] squad_string = LeanLocalization.GetTranslationText("Unlocked with a squad of 3").Split('#');
-                            string one = squad_string[0];
                             if (squad_string[1] == string.Empty)
                                 body = squad_string[0] + " " + this.item.squad_unlock_count;
                             else
                             {
-                                string two = squad_string[1];
                                 body = squad_string[0] + " " + this.item.squad_unlock_count + " " + squad_string[1];
                             }
                             
