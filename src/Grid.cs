@@ -15,12 +15,12 @@ public class Grid : MonoBehaviour
             for(int j = 0; j < y_length; j++){
                 // Each point sits at integer world position (i, j), so a 3 by 2 grid gives 6
                 // points from (0,0) to (2,1).
-                GameObject next_char = Instantiate(gp_prefab.gameObject, new Vector2(i, j), Quaternion.identity);
-                GridPoint gp = next_char.GetComponent<GridPoint>();
+                GameObject next_point = Instantiate(gp_prefab.gameObject, new Vector2(i, j), Quaternion.identity);
+                GridPoint gp = next_point.GetComponent<GridPoint>();
                 gp.x = i;
                 gp.y = j;
                 // Parenting under the grid is what lets Clear find and remove these points.
-                next_char.transform.parent = transform;
+                next_point.transform.parent = transform;
             }
         }
     }

@@ -53,38 +53,38 @@ public class PowerUp : MonoBehaviour
     {
         // Random.Range(int, int) excludes the max, and with min above max these give values
         // between -350 and -449.
-        float i = Random.Range(-350, -450);
-        float j = Random.Range(-350,-450);
-        float k = Random.Range(350, 450);
-        float l = Random.Range(350, 450);
+        float neg_y = Random.Range(-350, -450);
+        float neg_x = Random.Range(-350,-450);
+        float pos_y = Random.Range(350, 450);
+        float pos_x = Random.Range(350, 450);
 
-        float h; //x_val 
-        float g; //y_val
-        int r = Random.Range(0, 2);
-        int s = Random.Range(0, 2);
+        float x_val;
+        float y_val;
+        int y_coin = Random.Range(0, 2);
+        int x_coin = Random.Range(0, 2);
 
         // Each axis picks a sign by coin flip, so the force is diagonal with each part between 350
         // and 450 in size, e.g. (-400, 380).
-        if (s == 1)
+        if (x_coin == 1)
         {
-            h = j;
+            x_val = neg_x;
         }
         else
         {
-            h = l;
+            x_val = pos_x;
         }
 
-        if (r == 1)
+        if (y_coin == 1)
         {
-            g = i;
+            y_val = neg_y;
         }
         else
         {
-            g = k;
+            y_val = pos_y;
         }
 
 
-        GetComponent<Rigidbody2D>().AddForce(new Vector2(h, g), ForceMode2D.Force);
+        GetComponent<Rigidbody2D>().AddForce(new Vector2(x_val, y_val), ForceMode2D.Force);
 
         CheckRunAway();
     }

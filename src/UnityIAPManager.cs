@@ -164,13 +164,13 @@ public class UnityIAPManager : MonoBehaviour, IStoreListener
         return PurchaseProcessingResult.Complete;
     }
 
-    public void OnPurchaseFailed(Product i, PurchaseFailureReason p) 
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason reason) 
     {
         if(PurchaseFailed != null){ PurchaseFailed();}
         else{print("Purchase Failed Event is null...damn son");}
-        print("Purchase failed: " + i.definition.id);
-        print("reason:" + p);
-        print(i);
+        print("Purchase failed: " + product.definition.id);
+        print("reason:" + reason);
+        print(product);
     }
 
     public void RestorePurchases()
